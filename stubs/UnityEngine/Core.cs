@@ -27,7 +27,7 @@ namespace UnityEngine
             clone.Wake();
             return original is GameObject ? clone : clone.components[source.components.IndexOf((Component)original)];
         }
-        // Removed at the end of the frame in which t game seconds have passed.
+        // Removed before the GUI pass of the frame in which t game seconds have passed.
         public static void Destroy(Object obj, float t = 0) => Engine.doomed.Add((obj, Engine.clock + t));
         public static void DestroyObject(Object obj, float t = 0) => Destroy(obj, t);
         public static void DontDestroyOnLoad(Object target) => (target as GameObject ?? ((Component)target).gameObject).keep = true;

@@ -20,7 +20,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
+            objects.ToList().ForEach(o => o.Remove());
+            coroutines.Clear(); invokes.Clear(); doomed.Clear();
             clock = 0;
             levelPending = false;
             Time.timeScale = 1;
@@ -32,7 +33,8 @@ namespace UnityEngine
         }
 
         // One frame of the given length: Start where due, FixedUpdate, Update, coroutines and Invoke
-        // calls that are due, LateUpdate, OnGUI, then the removals and level load of the frame.
+        // calls that are due, LateUpdate, the removals that are due (before rendering, as in Unity),
+        // OnGUI, then a level load.
         public static void Frame(float seconds)
         {
             frameCount++;
@@ -55,14 +57,14 @@ namespace UnityEngine
                 if (call.owner) call.owner.Call(call.method);
             }
             Each("LateUpdate");
-            GUI.drawn.Clear();
-            Each("OnGUI", GUI.Reset);
-            GUI.touch = null;
             foreach (var removal in doomed.Where(d => d.due <= clock + Epsilon).ToList())
             {
                 doomed.Remove(removal);
                 if (removal.target) removal.target.Remove();
             }
+            GUI.drawn.Clear();
+            Each("OnGUI", GUI.Reset);
+            GUI.touch = null;
             if (levelPending) LoadLevel();
         }
 

@@ -5,8 +5,8 @@ using Xunit;
 public class WeaponTests : EngineTest
 {
     static string Label(MissionScene s) => s.ammo.GetComponent<GUIText>().text;
-    static Camera Main(MissionScene s) => s.mainCamera.GetComponent<Camera>();
-    static Camera Weapon(MissionScene s) => s.weaponCamera.GetComponent<Camera>();
+    static Camera MainCamera(MissionScene s) => s.mainCamera.GetComponent<Camera>();
+    static Camera WeaponCamera(MissionScene s) => s.weaponCamera.GetComponent<Camera>();
     static EasyJoystick Joystick(GameObject o) => o.GetComponent<EasyJoystick>();
 
     [Fact]
@@ -90,19 +90,19 @@ public class WeaponTests : EngineTest
         s.gun.SendMessage("AimPrimaryWeapon");
         Engine.Frame(0.05f);
         Assert.Equal(aim.AimPose, s.gun.transform.localPosition);
-        Assert.Equal(50, Main(s).fieldOfView);
-        Assert.Equal(50, Weapon(s).fieldOfView);
+        Assert.Equal(50, MainCamera(s).fieldOfView);
+        Assert.Equal(50, WeaponCamera(s).fieldOfView);
         Assert.Equal(20, Joystick(s.rotate).speed.x);
         Assert.Null(Drawn(aim.crosshairTexture));
         s.gun.SendMessage("AimPrimaryWeapon");
         Assert.Equal(aim.HipPose, s.gun.transform.localPosition);
-        Assert.Equal(60, Weapon(s).fieldOfView);
+        Assert.Equal(60, WeaponCamera(s).fieldOfView);
         Assert.Equal(40, Joystick(s.rotate).speed.x);
         s.gun.SendMessage("AimPrimaryWeapon");
         s.gun.SendMessage("AdjustPrimaryWeapon");
         Assert.False(aim.isZoomed);
         Assert.Equal(aim.HipPose, s.gun.transform.localPosition);
-        Assert.Equal(60, Main(s).fieldOfView);
+        Assert.Equal(60, MainCamera(s).fieldOfView);
     }
 
     [Fact]
@@ -118,7 +118,7 @@ public class WeaponTests : EngineTest
         s.sniper.SendMessage("SecondaryWeaponReload");
         s.sniper.SendMessage("AimSecondaryWeapon");
         Assert.False(s.sniper.GetComponent<AimSecondary>().isZoomed);
-        Assert.Equal(60, Main(s).fieldOfView);
+        Assert.Equal(60, MainCamera(s).fieldOfView);
     }
 
     [Fact]
@@ -195,19 +195,19 @@ public class WeaponTests : EngineTest
         Engine.Frame(0.05f);
         s.sniper.SendMessage("AimSecondaryWeapon");
         Assert.Equal(scope.AimPose, s.sniper.transform.localPosition);
-        Assert.Equal(25, Weapon(s).fieldOfView);
+        Assert.Equal(25, WeaponCamera(s).fieldOfView);
         Assert.Equal(2, Joystick(s.rotate).speed.x);
         Assert.False(Joystick(s.move).enable);
         Engine.Frame(0.05f);
         Assert.Equal(new Rect(0, 0, 1024, 768), Drawn(scope.TXTScope).rect);
         Touch(40, 89.6f + 150);
-        Assert.Equal(14, Main(s).fieldOfView, 3);
-        Assert.Equal(14, Weapon(s).fieldOfView, 3);
+        Assert.Equal(14, MainCamera(s).fieldOfView, 3);
+        Assert.Equal(14, WeaponCamera(s).fieldOfView, 3);
         s.sniper.SendMessage("AimSecondaryWeapon");
         Engine.Frame(0.05f);
         Assert.Null(Drawn(scope.TXTScope));
         Assert.Equal(scope.HipPose, s.sniper.transform.localPosition);
-        Assert.Equal(60, Main(s).fieldOfView);
+        Assert.Equal(60, MainCamera(s).fieldOfView);
         Assert.Equal(40, Joystick(s.rotate).speed.x);
         Assert.True(Joystick(s.move).enable);
     }
@@ -242,7 +242,7 @@ public class WeaponTests : EngineTest
         Assert.All(secondary, o => Assert.True(o.active));
         Assert.False(s.scope.active);
         Assert.False(s.gun.GetComponent<Aim>().isZoomed);
-        Assert.Equal(60, Main(s).fieldOfView);
+        Assert.Equal(60, MainCamera(s).fieldOfView);
         Assert.True(Joystick(s.move).enable);
         Assert.Equal(40, Joystick(s.rotate).speed.x);
         Assert.Equal(" 30/∞ ", Label(s));

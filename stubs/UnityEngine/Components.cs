@@ -55,7 +55,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public class Collider : Component { }
@@ -73,8 +72,7 @@ namespace UnityEngine
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
-        public void AddForce(Vector3 force) => velocity += force * (0.02f / mass); // over one physics step of 0.02 s
+        public void AddForce(Vector3 force) => velocity += force * 0.02f; // a mass of 1 over one physics step of 0.02 s
     }
 
     public sealed class NavMeshAgent : Behaviour

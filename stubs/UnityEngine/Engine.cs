@@ -20,7 +20,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            objects.ToList().ForEach(o => o.Remove());
+            foreach (var o in objects.ToList())
+                if (o) o.Remove();
             coroutines.Clear(); invokes.Clear(); doomed.Clear();
             clock = 0;
             levelPending = false;
@@ -68,10 +69,10 @@ namespace UnityEngine
             if (levelPending) LoadLevel();
         }
 
-        // Runs frames of frameLength for the given seconds (before Time.timeScale).
-        public static void Run(float seconds, float frameLength = 0.05f)
+        // Runs frames of 0.05 s for the given seconds (before Time.timeScale).
+        public static void Run(float seconds)
         {
-            for (float t = 0; t < seconds - 1e-4f; t += frameLength) Frame(frameLength);
+            for (float t = 0; t < seconds - 1e-4f; t += 0.05f) Frame(0.05f);
         }
 
         static IEnumerable<MonoBehaviour> Live() => objects.ToList().SelectMany(o => o.components.OfType<MonoBehaviour>().ToList());

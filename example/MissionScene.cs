@@ -204,6 +204,7 @@ public class MissionScene
         Solid("FuelTank", new Vector3(0, 0.5f, 0), new Vector3(3, 2, 3), "FuelTank", s.truck1);
         s.truck2 = Make("LoadedTruck2", new Vector3(-14, 0, -14));
         Solid("FuelTank", new Vector3(0, 0.5f, 0), new Vector3(3, 2, 3), "FuelTank", s.truck2);
+        Solid("Ground", new Vector3(0, -1.5f, 0), new Vector3(200, 1, 200), "Untagged");
         s.wall = Solid("Wall", new Vector3(0, 0, -20), new Vector3(10, 4, 1), "Concrete");
         s.rock = Solid("Rock", new Vector3(20, 0, 0), new Vector3(2, 4, 2), "Untagged");
         return s;

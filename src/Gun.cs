@@ -62,7 +62,7 @@ public virtual void  GunFire (){
 	BroadcastMessage("FireAnim"); //Fire animation 
 	
 	StartCoroutine(Fire()); //Fire
-	} if(AmmoLeft == 0){ // When your ammo is gone
+	} if(AmmoLeft == 0 && isReloading == false){ // When your ammo is gone and no reload runs yet
 	StartCoroutine(Reload()); //Reload
 	}
 	

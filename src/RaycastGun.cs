@@ -68,7 +68,7 @@ public class RaycastGun : MonoBehaviour
             audio3.Play();
             yield return new WaitForSeconds(0.5f);
         }
-        float TempStr = AmmoLeft - 1;
+        float TempStr = isReloading ? AmmoLeft : AmmoLeft - 1; // no shot starts while reloading
         if (TempStr < 0)
             TempStr = 0;
         GUITextAmmoLeft.text = " " + TempStr + "/∞ ";

@@ -67,7 +67,7 @@ public class RaycastGunSecondary : MonoBehaviour
 			AmmoLeft = 0;
 			audio3.Play();
 			}			
-		float AmmoLeftR = AmmoLeft - 1;
+		float AmmoLeftR = isReloading ? AmmoLeft : AmmoLeft - 1; // no shot starts while reloading
 		if (AmmoLeftR < 0)
 			AmmoLeftR = 0;
 		GUITextAmmoLeft.text = " " + (AmmoLeftR) + "/∞ ";
@@ -113,9 +113,10 @@ public class RaycastGunSecondary : MonoBehaviour
 								UnityEngine.Object.Instantiate(ConcreteImpact, hit.point, Quaternion.FromToRotation(Vector3.forward, hit.normal));
 								hit.collider.SendMessageUpwards("AdjustHealth", DamagePerBullet, SendMessageOptions.DontRequireReceiver);
 								// The counter is stored in PlayerPrefs, so it adds up across
-								// sessions unless something else resets it; on the fifth hit
+								// sessions unless something else resets it; on the fifth sniper
 								// FirstMissionOver is sent.
 								PlayerPrefs.SetInt("SnipersKilled", PlayerPrefs.GetInt("SnipersKilled") + 1);
+								hit.collider.tag = "Untagged"; // a sniper counts once
 								if(PlayerPrefs.GetInt("SnipersKilled") == 5)
 									{
 									Player.SendMessageUpwards("FirstMissionOver", SendMessageOptions.DontRequireReceiver);
@@ -126,6 +127,7 @@ public class RaycastGunSecondary : MonoBehaviour
 								if(hit.collider.tag == "FuelTank")
 									{
 									UnityEngine.Object.Instantiate(ExploisonImpact, hit.point, Quaternion.FromToRotation(Vector3.forward, hit.normal));
+								hit.collider.tag = "Untagged"; // a blown tank counts once
 									// Assumes the fuel tank collider has a parent transform; both
 									// trucks add to the same FuelTank counter.
 									if(hit.collider.gameObject.transform.parent.name == "LoadedTruck1")

@@ -151,12 +151,16 @@ public class WeaponTests : EngineTest
             s.sniper.SendMessage("GunFire");
             Assert.Equal(i == 4, s.health.LevelCompleted);
             Engine.Run(0.15f);
+            s.sniper.SendMessage("GunFire"); // a second bullet in the same sniper is no second kill
+            Engine.Run(0.15f);
         }
         s.health.LevelCompleted = false;
         s.Face(s.truck1);
         s.sniper.SendMessage("GunFire");
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
-        Engine.Run(1.9f);
+        Engine.Run(0.15f);
+        s.sniper.SendMessage("GunFire"); // the same tank again while its truck burns
+        Engine.Run(1.75f);
         Assert.True(s.truck1);
         Engine.Run(0.15f);
         Assert.False(s.truck1);
@@ -304,8 +308,13 @@ public class WeaponTests : EngineTest
         gun.SendMessage("GunFire");
         Assert.True(Gun.isReloading);
         Assert.Null(GameObject.Find("Bullet(Clone)"));
-        Engine.Run(2.05f);
+        Engine.Run(0.5f);
+        gun.SendMessage("GunFire"); // the trigger is still held
+        Engine.Run(1.55f);
         Assert.False(Gun.isReloading);
         Assert.Equal(30, Gun.AmmoLeft);
+        gun.SendMessage("GunFire");
+        Engine.Run(0.6f);
+        Assert.Equal(29, Gun.AmmoLeft);
     }
 }

@@ -247,7 +247,8 @@ public class PlayerHealth : MonoBehaviour
             LevelFailed = false;
             PauseMission = false;
             QuitMission = true;
-            Application.LoadLevel("Level1");
+            PlayerPrefs.SetInt("skipMainScreen", 0);
+            Application.LoadLevel("GUI C#");
         }
     }
     /// <summary>
@@ -356,6 +357,7 @@ public class PlayerHealth : MonoBehaviour
         {
             pauseX = 135;
             pauseY = -95;
+            Time.timeScale = 1;
             PlayerPrefs.SetInt("skipMainScreen", 0);
             Application.LoadLevel("GUI C#");
         }

@@ -171,11 +171,12 @@ public class EnemyAndScreenTests : EngineTest
         Engine.Run(1);
         Touch(596 + 150, 349);
         Assert.Equal("GUI C#", Application.loadedLevelName);
+        Assert.Equal(1, Time.timeScale);
         Assert.Equal(0, PlayerPrefs.GetInt("skipMainScreen", 1));
     }
 
     [Fact]
-    public void QuitDialogLeavesForLevel1OrContinues()
+    public void QuitDialogQuitsToLevel1ContinuesOrGoesToTheMenu()
     {
         var s = Mission();
         s.player.SendMessage("OnQuitMission");
@@ -184,10 +185,12 @@ public class EnemyAndScreenTests : EngineTest
         Touch(572, 369);
         Assert.False(s.health.QuitMission);
         Assert.Equal(1, Time.timeScale);
+        PlayerPrefs.SetInt("skipMainScreen", 1);
         s.player.SendMessage("OnQuitMission");
         Engine.Frame(0.05f);
         Touch(512, 419);
-        Assert.Equal("Level1", Application.loadedLevelName);
+        Assert.Equal("GUI C#", Application.loadedLevelName);
+        Assert.Equal(0, PlayerPrefs.GetInt("skipMainScreen", 1));
         Engine.Reset();
         s = Mission();
         s.player.SendMessage("OnQuitMission");

@@ -127,7 +127,7 @@ public class RaycastGunSecondary : MonoBehaviour
 								if(hit.collider.tag == "FuelTank")
 									{
 									UnityEngine.Object.Instantiate(ExploisonImpact, hit.point, Quaternion.FromToRotation(Vector3.forward, hit.normal));
-								hit.collider.tag = "Untagged"; // a blown tank counts once
+									hit.collider.tag = "Untagged"; // a blown tank counts once
 									// Assumes the fuel tank collider has a parent transform; both
 									// trucks add to the same FuelTank counter.
 									if(hit.collider.gameObject.transform.parent.name == "LoadedTruck1")

@@ -52,7 +52,7 @@ public virtual void  OnGUI (){
 		VirtualScreen.ComputeVirtualScreen();
 		VirtualScreen.SetGuiScaleMatrix(); // must be called once per drawing function
 // draw your GUI controls here:
-		FieldOfView = GUI.VerticalScrollbar (new Rect (((Texture)((EasyButton)BTNPause.GetComponent(typeof(EasyButton))).NormalTexture).width*0.7f-100,((Texture)((EasyButton)BTNPause.GetComponent(typeof(EasyButton))).NormalTexture).height*0.7f, 100,300), FieldOfView, 5, 3, 25);
+		FieldOfView = GUI.VerticalScrollbar (new Rect (((EasyButton)BTNPause.GetComponent(typeof(EasyButton))).NormalTexture.width*0.7f-100,((EasyButton)BTNPause.GetComponent(typeof(EasyButton))).NormalTexture.height*0.7f, 100,300), FieldOfView, 5, 3, 25);
 // restore matrix before returning
 	GUI.matrix = svMat; // restore matrix
 	

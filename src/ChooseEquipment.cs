@@ -69,8 +69,8 @@ public virtual void  ChangeWeapons (){
 			SecondaryReload.active = false;
 			SecondaryZoom.active = false;
 			
-			((RaycastGun)((Transform)transform.Find("Gun")).GetComponent(typeof(RaycastGun))).AdjustAmmoLeft();
-			((AimSecondary)((Transform)transform.Find("Gun-secondary")).GetComponent(typeof(AimSecondary))).AdjustSecondaryWeapon();
+			((RaycastGun)transform.Find("Gun").GetComponent(typeof(RaycastGun))).AdjustAmmoLeft();
+			((AimSecondary)transform.Find("Gun-secondary").GetComponent(typeof(AimSecondary))).AdjustSecondaryWeapon();
 			
 			} else if(!primaryWeapon){
 			
@@ -91,8 +91,8 @@ public virtual void  ChangeWeapons (){
 			SecondaryReload.active = true;
 			SecondaryZoom.active = true;
 			
-			((RaycastGunSecondary)((Transform)transform.Find("Gun-secondary")).GetComponent(typeof(RaycastGunSecondary))).AdjustAmmoLeft();
-			((Aim)((Transform)transform.Find("Gun")).GetComponent(typeof(Aim))).AdjustPrimaryWeapon();
+			((RaycastGunSecondary)transform.Find("Gun-secondary").GetComponent(typeof(RaycastGunSecondary))).AdjustAmmoLeft();
+			((Aim)transform.Find("Gun").GetComponent(typeof(Aim))).AdjustPrimaryWeapon();
 			}
 		}
 	}

@@ -21,13 +21,13 @@ public class ThirdMissionSecondStep : MonoBehaviour
 		{
 		if(!done)
 			{
-			GUI.matrix = (StandardGUI.instance as StandardGUI).guiMatrix;
+			GUI.matrix = StandardGUI.instance.guiMatrix;
 			GUI.skin = StandardGUI.instance.mySkin;
 			
 			Color guiColor = GUI.color;
 			// The button fades out as the StandardGUI background fades in, and is hidden once that
 			// background is fully opaque.
-			guiColor.a =  1 -(StandardGUI.instance as StandardGUI).currentBGOpacity; 	
+			guiColor.a =  1 -StandardGUI.instance.currentBGOpacity; 	
 			GUI.color = guiColor;
 			if (GUI.color.a > 0)
 				{

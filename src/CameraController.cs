@@ -14,8 +14,7 @@ public class CameraController : MonoBehaviour
 			{
 			float angle = Mathf.Sin(Time.time * 0.2f) * 15f;
 			Vector3 euler = transform.parent.eulerAngles;
-			float euler_y  = angle;
-			euler.y = euler_y;
+			euler.y = angle;
 			transform.parent.eulerAngles = euler;
 			}
 		}

@@ -59,8 +59,7 @@ public class FadeFromBlackAndDestroyGameObject : MonoBehaviour
 
 	public virtual void Update ()
 		{
-		int currentPhase = (phase);
-		if (currentPhase==1)
+		if (phase==1)
 		{
 		fade += Time.deltaTime * fadeInRate;
 		// With the defaults, 1 second and opacity 0 rising to 1.
@@ -71,7 +70,7 @@ public class FadeFromBlackAndDestroyGameObject : MonoBehaviour
 			fade = 0;
 			}
 		}
-		else if (currentPhase==2)
+		else if (phase==2)
 		{
 		fade += Time.deltaTime * waitingRate;
 		currentOpacity = waitOpacity;
@@ -81,7 +80,7 @@ public class FadeFromBlackAndDestroyGameObject : MonoBehaviour
 			fade = 0;
 			}
 		}
-		else if (currentPhase==3)
+		else if (phase==3)
 		{
 		fade += Time.deltaTime * fadeOutRate;
 		currentOpacity = Mathf.Lerp(waitOpacity,endOpacity,fade);

@@ -80,8 +80,7 @@ public class RaycastGunSecondary : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator Fire ()
 		{
-		bool localCanFire = true;
-		if((CanFire == localCanFire) && !(isReloading))
+		if(CanFire && !isReloading)
 			{		
 			RaycastHit hit = new RaycastHit();
 			Vector3 fwd =  Spawn.TransformDirection(Vector3.forward);

@@ -68,10 +68,10 @@ public class RaycastGun : MonoBehaviour
             audio3.Play();
             yield return new WaitForSeconds(0.5f);
         }
-        float TempStr = isReloading ? AmmoLeft : AmmoLeft - 1; // no shot starts while reloading
-        if (TempStr < 0)
-            TempStr = 0;
-        GUITextAmmoLeft.text = " " + TempStr + "/∞ ";
+        float AmmoLeftR = isReloading ? AmmoLeft : AmmoLeft - 1; // no shot starts while reloading
+        if (AmmoLeftR < 0)
+            AmmoLeftR = 0;
+        GUITextAmmoLeft.text = " " + AmmoLeftR + "/∞ ";
     }
     public System.Collections.IEnumerator Fire()
     {

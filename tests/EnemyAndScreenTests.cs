@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9 to 15: the enemy soldier and the player's health, pause, quit and completed screens.</summary>
+/// <summary>The enemy soldier and the player's health, pause, quit and completed screens.</summary>
 public class EnemyAndScreenTests : EngineTest
 {
     static Animation SoldierClips(MissionScene s) => s.soldierMesh.GetComponent<Animation>();

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 16 to 23: the scene and menu helpers, each on the few objects it looks for.</summary>
+/// <summary>The scene and menu helpers, each on the few objects it looks for.</summary>
 public class HelperTests : EngineTest
 {
     [Fact]

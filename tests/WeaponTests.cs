@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 8: the rifles, the scope, the swap and the projectile gun.</summary>
+/// <summary>The rifles, the scope, the swap and the projectile gun.</summary>
 public class WeaponTests : EngineTest
 {
     static string Label(MissionScene s) => s.ammo.GetComponent<GUIText>().text;
